@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Start is empty, so this component has no effect at runtime.
+/// </summary>
+public class NoAlpha : MonoBehaviour
+{
+
+	// Use this for initialization
+	void Start () 
+	{
+	}
+}
