@@ -8,98 +8,98 @@ using static Xunit.Assert;
 
 public class PauseSceneLivesTests
 {
-	static PauseScreen P;
-	static EndOfSceneBasic E;
-	static LivesNine N;
-	static Transform[] D;
-	static System.Collections.Generic.List<(string, Animator, GameObject)> Bs;
+	static PauseScreen pause;
+	static EndOfSceneBasic endScene;
+	static LivesNine nine;
+	static Transform[] doors;
+	static System.Collections.Generic.List<(string, Animator, GameObject)> buttons;
 	static bool lives;
 	static int deaths, loads;
-	static Vector3 Pos => ps.transform.position;
+	static Vector3 PlayerPosition => ps.transform.position;
 	static bool On(GameObject o) => o.activeSelf;
-	static GameManager G => GameManager.manager;
-	static CanvasHandler C => CanvasHandler.canHan;
-	static int Lvl => Application.loadedLevel;
+	static GameManager gm => GameManager.manager;
+	static CanvasHandler canvas => CanvasHandler.canHan;
+	static int level => Application.loadedLevel;
 
-	static T M<T>(string n, GameObject p = null, bool a = true) where T : Component, new() => Levels.Make<T>(n, p, a);
+	static T Make<T>(string n, GameObject p = null, bool a = true) where T : Component, new() => Levels.Make<T>(n, p, a);
 
-	static GameObject B(string n, GameObject p, out Animator a, out Button b)
+	static GameObject MenuButton(string n, GameObject p, out Animator a, out Button b)
 	{
-		b = M<Button>(n, p);
+		b = Make<Button>(n, p);
 		b.gameObject.AddComponent<RectTransform>();
-		Bs.Add((n, a = b.gameObject.AddComponent<Animator>(), b.gameObject));
+		buttons.Add((n, a = b.gameObject.AddComponent<Animator>(), b.gameObject));
 		return b.gameObject;
 	}
 
-	static void Lv()
+	static void BuildLevel()
 	{
 		loads++;
-		Bs = new();
-		if (!G)
+		buttons = new();
+		if (!gm)
 		{
-			var m = M<GameManager>("GM");
+			var m = Make<GameManager>("GM");
 			m.curPlaytype = (GameManager.Playtype)(lives ? 1 : 0);
 			m.playerDeaths = deaths;
 		}
 		Host.PlayerLevel();
-		D = Enumerable.Range(0, 5).Select(i => new GameObject().transform).ToArray();
-		for (int i = 0; i < 5; i++) { D[i].position = new Vector3(i * 10 + 3, 0, 0); D[i].eulerAngles = new Vector3(0, i * 30, 0); }
-		Camera.main.GetComponent<SceneManager>().spawnPoints = D;
+		doors = Enumerable.Range(0, 5).Select(i => new GameObject().transform).ToArray();
+		for (int i = 0; i < 5; i++) { doors[i].position = new Vector3(i * 10 + 3, 0, 0); doors[i].eulerAngles = new Vector3(0, i * 30, 0); }
+		Camera.main.GetComponent<SceneManager>().spawnPoints = doors;
 
-		var c = M<CanvasHandler>("Canvas");
-		var g = (c.pauseScreen = P = M<PauseScreen>("Pause", c.gameObject, false)).gameObject;
-		P.canvasGroup = g.AddComponent<CanvasGroup>();
-		P.cont = B("Continue", g, out P.contAnim, out P.contBut);
-		P.check = B("Checkpoint", g, out P.cheAnim, out P.checkBut);
-		P.controls = B("Controls", g, out P.coAnim, out P.controBut);
-		P.leaveDung = B("Dungeon", g, out P.dungAnim, out P.leaveBut);
-		P.exit = B("Exit", g, out P.exitAnim, out P.saveBut);
-		var s = P.areYouSure = M<Image>("Sure", g, false).gameObject;
-		P.noAreSure = B("No", s, out P.noAnim, out _);
-		P.yesAreSure = B("Yes", s, out P.yesAnim, out _);
-		s = P.leaveSure = M<Image>("Leave", g, false).gameObject;
-		P.noLeave = B("NoLeave", s, out P.noLeaveAnim, out _);
-		P.yesLeave = B("YesLeave", s, out P.yesLeaveAnim, out _);
-		P.controlsScreen = M<Image>("Controls", g, false).gameObject;
-		(P.dungRect = P.leaveDung.GetComponent<RectTransform>()).anchoredPosition = new Vector2(0, -1);
-		P.exitRect = P.exit.GetComponent<RectTransform>();
-		P.dashRooms = new[] { 10, 11 };
-		P.swordRooms = new[] { 20 };
-		P.bowRooms = new[] { 30 };
+		var c = Make<CanvasHandler>("Canvas");
+		var g = (c.pauseScreen = pause = Make<PauseScreen>("Pause", c.gameObject, false)).gameObject;
+		pause.canvasGroup = g.AddComponent<CanvasGroup>();
+		pause.cont = MenuButton("Continue", g, out pause.contAnim, out pause.contBut);
+		pause.check = MenuButton("Checkpoint", g, out pause.cheAnim, out pause.checkBut);
+		pause.controls = MenuButton("Controls", g, out pause.coAnim, out pause.controBut);
+		pause.leaveDung = MenuButton("Dungeon", g, out pause.dungAnim, out pause.leaveBut);
+		pause.exit = MenuButton("Exit", g, out pause.exitAnim, out pause.saveBut);
+		var s = pause.areYouSure = Make<Image>("Sure", g, false).gameObject;
+		pause.noAreSure = MenuButton("No", s, out pause.noAnim, out _);
+		pause.yesAreSure = MenuButton("Yes", s, out pause.yesAnim, out _);
+		s = pause.leaveSure = Make<Image>("Leave", g, false).gameObject;
+		pause.noLeave = MenuButton("NoLeave", s, out pause.noLeaveAnim, out _);
+		pause.yesLeave = MenuButton("YesLeave", s, out pause.yesLeaveAnim, out _);
+		pause.controlsScreen = Make<Image>("Controls", g, false).gameObject;
+		(pause.dungRect = pause.leaveDung.GetComponent<RectTransform>()).anchoredPosition = new Vector2(0, -1);
+		pause.exitRect = pause.exit.GetComponent<RectTransform>();
+		pause.dashRooms = new[] { 10, 11 };
+		pause.swordRooms = new[] { 20 };
+		pause.bowRooms = new[] { 30 };
 
-		g = (N = M<LivesNine>("Lives")).gameObject;
-		N.canvasGroup = g.AddComponent<CanvasGroup>();
-		N.numberImage = M<Image>("Number", g);
-		N.numbers = Enumerable.Range(0, 10).Select(i => new Sprite()).ToArray();
-		N.firstSelected = M<Button>("OK", N.gameOver = M<Image>("GameOver", g, false).gameObject).gameObject;
-		N.displayRooms = new[] { 2, 50 };
-		P.endScene = N.endScene = E = M<EndOfSceneBasic>("End");
-		P.blackScreen = N.blackScreen = E.blackScreen = M<Image>("Black", null, false).gameObject;
+		g = (nine = Make<LivesNine>("Lives")).gameObject;
+		nine.canvasGroup = g.AddComponent<CanvasGroup>();
+		nine.numberImage = Make<Image>("Number", g);
+		nine.numbers = Enumerable.Range(0, 10).Select(i => new Sprite()).ToArray();
+		nine.firstSelected = Make<Button>("OK", nine.gameOver = Make<Image>("GameOver", g, false).gameObject).gameObject;
+		nine.displayRooms = new[] { 2, 50 };
+		pause.endScene = nine.endScene = endScene = Make<EndOfSceneBasic>("End");
+		pause.blackScreen = nine.blackScreen = endScene.blackScreen = Make<Image>("Black", null, false).gameObject;
 	}
 
 	static void Boot(int n, bool l = false, int d = 0)
 	{
 		lives = l;
 		deaths = d;
-		levels[2] = levels[50] = Lv;
-		Host.Boot(n, Lv);
+		levels[2] = levels[50] = BuildLevel;
+		Host.Boot(n, BuildLevel);
 	}
 
 	[Fact]
 	public void PauseFreezesAndContinueResumes()
 	{
 		Boot(5);
-		C.paused = true;
+		canvas.paused = true;
 		Host.Tap("Pause");
-		False(On(P.gameObject));
-		C.paused = false;
+		False(On(pause.gameObject));
+		canvas.paused = false;
 		for (int i = 0; i < 2; i++)
 		{
 			Host.Tap("Pause");
-			True(On(P.gameObject) && freezeMovement && PlayerDash.dash.dashPause && C.paused && Time.timeScale == 0);
-			P.PressedContinue();
+			True(On(pause.gameObject) && freezeMovement && PlayerDash.dash.dashPause && canvas.paused && Time.timeScale == 0);
+			pause.PressedContinue();
 			Run(0.4f);
-			False(On(P.gameObject) || freezeMovement || PlayerDash.dash.dashPause || C.paused);
+			False(On(pause.gameObject) || freezeMovement || PlayerDash.dash.dashPause || canvas.paused);
 			Equal(1, Time.timeScale);
 		}
 	}
@@ -111,25 +111,25 @@ public class PauseSceneLivesTests
 		Input.SetAxis("Horizontal", 1);
 		Run(0.5f);
 		Input.SetAxis("Horizontal", 0);
-		NotEqual(D[0].position, Pos);
+		NotEqual(doors[0].position, PlayerPosition);
 		Host.Tap("Pause");
-		P.PressedCheckpoint();
-		Equal(D[0].position, Pos);
+		pause.PressedCheckpoint();
+		Equal(doors[0].position, PlayerPosition);
 		Equal(MoveState.spawn, curState);
 		Run(0.4f);
-		False(On(P.gameObject));
+		False(On(pause.gameObject));
 	}
 
 	[Fact]
 	public void ButtonNamesPlayTriggersAndSelect()
 	{
 		Boot(5);
-		foreach (var (n, a, o) in Bs)
+		foreach (var (n, a, o) in buttons)
 		{
-			P.SelectButton(n);
-			P.DeselectButton(n);
+			pause.SelectButton(n);
+			pause.DeselectButton(n);
 			Equal(new[] { "on", "off" }, a.triggers);
-			P.ButtonPointer(n);
+			pause.ButtonPointer(n);
 			Equal(o, Host.Selected);
 		}
 	}
@@ -139,16 +139,16 @@ public class PauseSceneLivesTests
 	{
 		Boot(room);
 		Host.Tap("Pause");
-		Equal(door >= 0, On(P.leaveDung));
-		Equal(door < 0, P.exitRect.anchoredPosition.Equals(P.dungRect.anchoredPosition));
+		Equal(door >= 0, On(pause.leaveDung));
+		Equal(door < 0, pause.exitRect.anchoredPosition.Equals(pause.dungRect.anchoredPosition));
 		if (door < 0) return;
-		P.PressedLeaveDungeon();
-		Equal(P.yesLeave, Host.Selected);
-		P.PressedYesLeave();
+		pause.PressedLeaveDungeon();
+		Equal(pause.yesLeave, Host.Selected);
+		pause.PressedYesLeave();
 		Run(1.5f);
-		Equal(2, Lvl);
-		Equal(room, G.prevScene);
-		Equal(D[door].position, Pos);
+		Equal(2, level);
+		Equal(room, gm.prevScene);
+		Equal(doors[door].position, PlayerPosition);
 	}
 
 	[Fact]
@@ -156,16 +156,16 @@ public class PauseSceneLivesTests
 	{
 		Boot(5);
 		Host.Tap("Pause");
-		P.PressedSaveExit();
-		True(On(P.areYouSure) && Host.Selected == P.yesAreSure);
-		P.PressedNoExit();
-		True(!On(P.areYouSure) && Host.Selected == P.exit);
-		P.PressedSaveExit();
-		P.PressedYesExit();
+		pause.PressedSaveExit();
+		True(On(pause.areYouSure) && Host.Selected == pause.yesAreSure);
+		pause.PressedNoExit();
+		True(!On(pause.areYouSure) && Host.Selected == pause.exit);
+		pause.PressedSaveExit();
+		pause.PressedYesExit();
 		Run(1.5f);
-		Equal(0, Lvl);
-		G.Load();
-		Equal(5, G.currentScene);
+		Equal(0, level);
+		gm.Load();
+		Equal(5, gm.currentScene);
 	}
 
 	[Fact]
@@ -173,39 +173,39 @@ public class PauseSceneLivesTests
 	{
 		Boot(10);
 		Host.Tap("Pause");
-		P.PressedControls();
-		True(On(P.controlsScreen) && Host.Selected == P.controlsScreen && !P.contBut.interactable);
-		P.PressedSaveExit();
-		P.PressedLeaveDungeon();
+		pause.PressedControls();
+		True(On(pause.controlsScreen) && Host.Selected == pause.controlsScreen && !pause.contBut.interactable);
+		pause.PressedSaveExit();
+		pause.PressedLeaveDungeon();
 		Host.Tap("Escape");
-		True(!On(P.leaveSure) && On(P.areYouSure));
+		True(!On(pause.leaveSure) && On(pause.areYouSure));
 		Host.Tap("Backspace");
-		True(!On(P.areYouSure) && On(P.controlsScreen));
+		True(!On(pause.areYouSure) && On(pause.controlsScreen));
 		Host.Tap("joystick button 1");
-		True(!On(P.controlsScreen) && P.saveBut.interactable && Host.Selected == P.controls && On(P.gameObject));
+		True(!On(pause.controlsScreen) && pause.saveBut.interactable && Host.Selected == pause.controls && On(pause.gameObject));
 		Host.Tap("Pause");
 		Run(0.4f);
-		False(On(P.gameObject));
+		False(On(pause.gameObject));
 	}
 
 	[Fact]
 	public void BlackScreenChangesSceneWithTimeStopped()
 	{
 		Boot(5);
-		E.nextSceneNumber = 2;
-		E.doorNumber = 1;
+		endScene.nextSceneNumber = 2;
+		endScene.doorNumber = 1;
 		Time.timeScale = 0;
-		E.CreateBlackScreen();
+		endScene.CreateBlackScreen();
 		Run(0.5f);
-		Equal(5, Lvl);
+		Equal(5, level);
 		Run(1);
-		Equal(2, Lvl);
-		Equal(5, G.prevScene);
-		Equal(D[1].position, Pos);
-		Equal(D[1].position, SceneManager.sm.curCheckpoint);
+		Equal(2, level);
+		Equal(5, gm.prevScene);
+		Equal(doors[1].position, PlayerPosition);
+		Equal(doors[1].position, SceneManager.sm.curCheckpoint);
 		Equal(30, ps.transform.eulerAngles.y, 2);
 
-		var e = E;
+		var e = endScene;
 		e.nextSceneNumber = 50;
 		int l = loads;
 		e.ChangeScene();
@@ -213,7 +213,7 @@ public class PauseSceneLivesTests
 		Frame();
 		e.ChangeScene();
 		Frame();
-		Equal(50, Lvl);
+		Equal(50, level);
 		Equal(l + 1, loads);
 	}
 
@@ -221,36 +221,36 @@ public class PauseSceneLivesTests
 	public void FinishAndFancyDoorEndTheLevel(string tag)
 	{
 		Boot(5);
-		var x = Host.Make<EndOfScene>(tag, D[0].position + Vector3.right * 0.8f, tag);
+		var x = Host.Make<EndOfScene>(tag, doors[0].position + Vector3.right * 0.8f, tag);
 		x.gameObject.AddComponent<BoxCollider>();
 		var r = x.gameObject.AddComponent<SpriteRenderer>();
 		x.pressedSprite = new Sprite();
-		x.blackScreen = M<Image>("Black2", null, false).gameObject;
+		x.blackScreen = Make<Image>("Black2", null, false).gameObject;
 		x.nextSceneNumber = x.doorNumber = 2;
 		Run(0.5f);
 		True(tag == "Finish" ? r.sprite == x.pressedSprite && curState == MoveState.fading
 			: freezeMovement && ps.transform.Find("Thistle").position.x > 3.3f);
 		Run(2.5f);
-		Equal(2, Lvl);
-		Equal(D[2].position, Pos);
+		Equal(2, level);
+		Equal(doors[2].position, PlayerPosition);
 	}
 
 	[Theory, InlineData(5, 2), InlineData(50, 50)]
 	public void NineLivesGameOver(int room, int next)
 	{
 		Boot(room, true, 7);
-		Equal(N.numbers[2], N.numberImage.sprite);
+		Equal(nine.numbers[2], nine.numberImage.sprite);
 		ps.KillPlayer();
-		Equal(N.numbers[1], N.numberImage.sprite);
+		Equal(nine.numbers[1], nine.numberImage.sprite);
 		ps.KillPlayer();
-		True(On(N.gameOver) && freezeMovement && Time.timeScale == 0 && Host.Selected == N.firstSelected);
-		N.PressedOk();
+		True(On(nine.gameOver) && freezeMovement && Time.timeScale == 0 && Host.Selected == nine.firstSelected);
+		nine.PressedOk();
 		Run(1.5f);
-		Equal(next, Lvl);
-		Equal(D[0].position, Pos);
-		Equal(N.numbers[9], N.numberImage.sprite);
-		G.Load();
-		True(G.fileExists && G.playerDeaths == 0);
+		Equal(next, level);
+		Equal(doors[0].position, PlayerPosition);
+		Equal(nine.numbers[9], nine.numberImage.sprite);
+		gm.Load();
+		True(gm.fileExists && gm.playerDeaths == 0);
 	}
 
 	[Theory, InlineData(2, true, 1), InlineData(5, true, 0), InlineData(2, false, 1)]
@@ -258,9 +258,9 @@ public class PauseSceneLivesTests
 	{
 		Boot(room, l);
 		Run(2.1f);
-		Equal(alpha, N.canvasGroup.alpha, 2);
+		Equal(alpha, nine.canvasGroup.alpha, 2);
 		ps.KillPlayer();
-		Equal(l ? N.numbers[8] : null, N.numberImage.sprite);
-		Equal(l ? 1 : 0, G.playerDeaths);
+		Equal(l ? nine.numbers[8] : null, nine.numberImage.sprite);
+		Equal(l ? 1 : 0, gm.playerDeaths);
 	}
 }
