@@ -26,6 +26,7 @@ public class WaypointSystem : MonoBehaviour
         StopAllCoroutines();
         waypointFirst = 0;
         waypointNext = waypointFirst + 1;
+        stop = false;
         transform.position = waypoints[waypointFirst].point.transform.position;
 
         if (moveOnStart)
