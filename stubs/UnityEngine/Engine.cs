@@ -19,7 +19,7 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         static int? pendingLevel;
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
 
         // A fresh run: every object goes, kept ones too; time, input and the quit request start over.
         public static void Boot(int level)

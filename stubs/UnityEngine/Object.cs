@@ -70,7 +70,7 @@ namespace UnityEngine
         }
 
         public bool activeSelf => active;
-        public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        internal bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         // OnEnable or OnDisable for the behaviours below that this switches; an object never
         // awoken gets Awake and OnEnable at the next frame's start. Deactivating stops coroutines.
@@ -157,7 +157,7 @@ namespace UnityEngine
                     Engine.Send(b, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled => on && gameObject.activeInHierarchy;
+        internal bool isActiveAndEnabled => on && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -178,8 +178,8 @@ namespace UnityEngine
     // Positions and rotations are kept relative to the parent; scale is not modelled.
     public class Transform : Component
     {
-        public Vector3 localPosition;
-        public Quaternion localRotation = Quaternion.identity;
+        internal Vector3 localPosition;
+        internal Quaternion localRotation = Quaternion.identity;
         Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
 
