@@ -244,7 +244,7 @@ public class PlayerDash : MonoBehaviour {
                 yield return 0;
             }
             else {
-                dashTimer = dashTime;
+                dashTimer = timeToDash;
                 yield return null;
             }
         }

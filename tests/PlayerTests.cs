@@ -1,0 +1,254 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using S = PlayerState.MoveState;
+
+public class Foe : MonoBehaviour { public float hp; void TakeDamage(float d) => hp += d; }
+
+public class PlayerTests
+{
+    static GameObject P => PlayerState.ps.gameObject;
+    static Vector3 Pos => P.transform.position;
+    static GameObject Thistle => P.transform.Find("Thistle").gameObject;
+    static string Anim => Thistle.GetComponent<Animator>().state;
+    static T Get<T>() => P.GetComponent<T>();
+    static S State => PlayerState.curState;
+    static void F() => Engine.Frame();
+    static void Run(float t) => Engine.Run(t);
+    static void Go(System.Action a = null) => Host.Boot(4, () => { Host.PlayerLevel(); a?.Invoke(); });
+    static void Axes(float h, float v) { Input.SetAxis("Horizontal", h); Input.SetAxis("Vertical", v); }
+    static void Near(Vector3 a, Vector3 b) => Assert.True((a - b).magnitude < .02f, a + " " + b);
+    static void Near(float x, float z) => Near(new Vector3(x, 0, z), Pos);
+    static GameObject Put(string tag, float z = 0) => Host.Make<BoxCollider>(tag, new Vector3(0, 0, z), tag).gameObject;
+    static GameObject Plat() { GameObject g = Put("PlatformMoving"); g.AddComponent<Renderer>(); g.AddComponent<PlatformDirection>(); return g; }
+    static Foe Foe(float x, float z) => Host.Make<Foe>("Foe", new Vector3(x, 0, z), "Enemy");
+    static GameObject Clone(string name) => GameObject.FindGameObjectsWithTag("Arrow").FirstOrDefault(a => a.name == name + "(Clone)");
+    static void Hold(string b, float t) { Input.Press(b); Run(t); Input.Release(b); F(); }
+    static float Step() { float x = Pos.x; F(); return Pos.x - x; }
+    static void Face(float h, float v) { Axes(h, v); F(); Axes(0, 0); Run(.1f); }
+
+    [Fact]
+    public void WalksFacesAndStops()
+    {
+        Go();
+        Axes(-1, 0);
+        Assert.Equal(-.132f, Step(), 3);
+        Assert.Equal(-.04f, Step(), 3);
+        Run(.2f);
+        Assert.Equal(-.132f, Step(), 3);
+        Near(Vector3.left, P.transform.forward);
+        Assert.Equal("w", Anim); Assert.True(Get<AudioSource>().isPlaying);
+        Axes(0, 0); Run(.1f);
+        Assert.Equal(S.stoppedWalking, State);
+        Assert.Equal("idle w", Anim); Assert.False(Get<AudioSource>().isPlaying);
+        Axes(1, 1); PlayerState.freezeMovement = true;
+        Assert.Equal(0, Step());
+        PlayerState.freezeMovement = false; PlayerState.weaponStates = true;
+        Assert.Equal(0, Step());
+    }
+
+    [Theory]
+    [InlineData(.05f, 0, 0, 0)]
+    [InlineData(.3f, 0, .132f, 0)]
+    [InlineData(.5f, 0, 5.956f, 0)]
+    [InlineData(-1, 1, -4.169f, 4.169f)]
+    public void DeadzonesAndDiagonal(float h, float v, float x, float z)
+    {
+        Go(); Axes(h, v); Run(1);
+        Near(x, z);
+    }
+
+    [Theory]
+    [InlineData(S.bow, "bow w", "SetBowFalse", "idle w")]
+    [InlineData(S.sword, "sword w", "SetSwordFalse", "idle w")]
+    [InlineData(S.swordCharge, "sword ch w", "SetSwordChargeFalse", "idle w")]
+    [InlineData(S.dead, "dead w", "SetDeathFalse", "spawn")]
+    [InlineData(S.spawn, "spawn", "SetSpawnFalse", "idle w")]
+    public void AnimatorStatesAndEvents(S state, string played, string evt, string back)
+    {
+        Go(); Face(-1, 0);
+        PlayerState.curState = state; F();
+        Assert.Equal(played, Anim);
+        Engine.SendMessage(Thistle, evt); F();
+        Assert.Equal(back, Anim);
+    }
+
+    [Fact]
+    public void DashesInCardinalDirection()
+    {
+        Go(); Face(1, 1);
+        Vector3 p = Pos;
+        Input.Press("Dash"); F();
+        Assert.True(PlayerState.freezeMovement && PlayerState.ps.isDashing);
+        Assert.False(Thistle.activeSelf);
+        Run(.3f);
+        Near(p + Vector3.right * 1.2f, Pos);
+        Assert.True(Thistle.activeSelf && !PlayerState.freezeMovement);
+    }
+
+    [Theory]
+    [InlineData(PlayerDash.DashType.dashNever, false, false)]
+    [InlineData(PlayerDash.DashType.dashBoxes, false, false)]
+    [InlineData(PlayerDash.DashType.dashBoxes, true, true)]
+    public void DashModes(PlayerDash.DashType mode, bool box, bool dashes)
+    {
+        Go(() => { if (box) Put("DashBox"); });
+        PlayerDash.dash.dashMode = mode;
+        F(); Host.Tap("Dash"); Run(.3f);
+        Assert.Equal(dashes, Pos.z > 1);
+    }
+
+    [Theory]
+    [InlineData(.02f)]
+    [InlineData(.6f)]
+    public void PauseStopsDash(float hold)
+    {
+        Go();
+        PlayerDash.dash.dashUpgrade = true;
+        PlayerDash.dash.dashChargeTime = .3f;
+        Hold("Dash", hold);
+        PlayerDash.dash.dashPause = true; Run(.3f);
+        Assert.True(!PlayerState.ps.isDashing && Thistle.activeSelf);
+    }
+
+    [Fact]
+    public void BowShootsFacingBowDirection()
+    {
+        Go(); Face(1, 1);
+        Input.Press("BowAttack"); F();
+        Assert.Equal(S.bow, State);
+        Near(Vector3.right, P.transform.forward);
+        Near(Pos, Clone("Arrow").transform.position);
+        Assert.Equal("bow-shoot", Get<PlayerBow>().effects.GetComponent<Animator>().state);
+        Assert.True(Get<PlayerBow>().soundFX.isPlaying);
+        Run(.4f); Assert.Equal(S.canMove, State);
+    }
+
+    static void Pickup(SwordSwitch.SwordType t) { GameObject g = Put("Pickup"); g.AddComponent<Animator>(); g.AddComponent<SwordSwitch>().curSwordType = t; }
+
+    [Fact]
+    public void SwordPickupsAndSwingReach()
+    {
+        Foe near = null, far = null, back = null;
+        Go(() => { Pickup(SwordSwitch.SwordType.swordDisable); near = Foe(0, 1.5f); far = Foe(0, 2.5f); back = Foe(0, -1); });
+        Host.Tap("SwordAttack"); Assert.Equal(0, near.hp);
+        Pickup(SwordSwitch.SwordType.swordEnable);
+        F(); Input.Press("SwordAttack"); F();
+        Assert.Equal(S.sword, State);
+        Assert.Equal((1f, 0f, 0f), (near.hp, far.hp, back.hp));
+    }
+
+    [Theory]
+    [InlineData(.8f, false)]
+    [InlineData(1.3f, true)]
+    public void ChargeNeedsFullHold(float hold, bool charged)
+    {
+        Foe side = null;
+        Go(() => { side = Foe(1.5f, .5f); Pickup(SwordSwitch.SwordType.swordUpgrade); });
+        PlayerDash.dash.dashUpgrade = Get<PlayerBow>().bowUpgrade = true;
+        PlayerDash.dash.dashChargeTime = Get<PlayerBow>().bowChargeTime = 1;
+        Hold("SwordAttack", hold);
+        Assert.Equal(charged, State == S.swordCharge);
+        Assert.Equal(charged ? 2 : 0, side.hp);
+        Hold("BowAttack", hold);
+        Assert.Equal(charged, Clone("Serrated Arrow") != null);
+        Hold("Dash", hold); Run(.5f);
+        Near(0, charged ? 3.12f : 1.2f);
+    }
+
+    [Fact]
+    public void ContactsWithPlayerFollower()
+    {
+        GameObject plat = null, sticky = null;
+        AnimGroupTiles tiles = null;
+        ParticleSystem light = null;
+        AudioSource sound = null;
+        Go(() =>
+        {
+            plat = Plat();
+            tiles = Put("Tile").AddComponent<AnimGroupTiles>();
+            tiles.tiles = new[] { Host.Make<SpriteRenderer>("T"), Host.Make<SpriteRenderer>("T") };
+            tiles.litColor = Color.red;
+            light = Put("Light").AddComponent<ParticleSystem>();
+            light.gameObject.AddComponent<LightSwitch>();
+            sound = Put("Sound").AddComponent<AudioSource>(); sound.enabled = false;
+            sound.gameObject.AddComponent<PlaySound>().switchCollider = PlaySound.SwitchCol.None;
+            sticky = Put("StickyFloor");
+            sticky.AddComponent<StickyFloor>().stickiness = .5f;
+            sticky.GetComponent<BoxCollider>().size = new Vector3(50, 1, 50);
+        });
+        Assert.Equal(default(Color), plat.GetComponent<Renderer>().material.color);
+        Assert.Equal(Color.red, tiles.tiles[0].color);
+        Assert.False(light.enableEmission);
+        Assert.True(sound.enabled);
+        for (int i = 0; i < 6; i++) { plat.transform.position += new Vector3(0, 0, .05f); F(); }
+        Near(0, .3f);
+        Assert.Equal(Color.red, tiles.tiles[1].color);
+        plat.transform.position = Vector3.up * 50; F();
+        Assert.Equal(Color.white, plat.GetComponent<Renderer>().material.color);
+        Axes(1, 0); Run(.2f);
+        Assert.Equal(.066f, Step(), 3);
+        sticky.transform.position = Vector3.up * 50; F();
+        Assert.Equal(.132f, Step(), 3);
+    }
+
+    [Fact]
+    public void DiesInHoleAndRespawnsAtCheckpoint()
+    {
+        GameObject crate = null, check = null;
+        Go(() =>
+        {
+            check = Put("Checkpoint", 2);
+            check.AddComponent<Checkpoint>(); check.AddComponent<Animator>();
+            Put("FloorHole", 5);
+            crate = new GameObject("Crate"); crate.SetActive(false);
+            Levels.Make<EnemyRespawn>("Respawn").bowCrates.Add(crate);
+            LivesNine n = Levels.Make<LivesNine>("Lives");
+            n.canvasGroup = n.gameObject.AddComponent<CanvasGroup>();
+            n.numberImage = n.gameObject.AddComponent<Image>();
+            n.numbers = new Sprite[10];
+            n.displayRooms = new int[0];
+        });
+        GameManager.manager.curPlaytype = GameManager.Playtype.lives;
+        Axes(0, 1); Run(1);
+        Assert.Equal(S.dead, State);
+        Assert.Equal("reached", check.GetComponent<Animator>().state);
+        Axes(0, 0); Run(1);
+        Assert.Equal(S.spawn, State);
+        Near(0, 2); Assert.True(crate.activeSelf);
+        Assert.Equal(8, LivesNine.nine.livesLeft);
+        Engine.SendMessage(Thistle, "SetSpawnFalse");
+        Axes(0, 1); Run(.2f);
+        Assert.True(Pos.z > 2.5f);
+    }
+
+    [Theory]
+    [InlineData(15, false, true)]
+    [InlineData(30, false, false)]
+    [InlineData(0, true, false)]
+    public void HoleSparesDashAndPlatform(float speed, bool platform, bool dies)
+    {
+        GameObject plat = null;
+        Go(() => { Put("FloorHole", platform ? 0 : 1.6f); if (platform) plat = Plat(); });
+        PlayerDash.dash.dashSpeed = speed;
+        Host.Tap("Dash"); Run(.5f);
+        Assert.Equal(dies, PlayerState.deadStates);
+        if (!platform) return;
+        plat.transform.position = Vector3.up * 50; Run(.1f);
+        Assert.True(PlayerState.deadStates);
+    }
+
+    [Fact]
+    public void OrbitsCentreFacingAway()
+    {
+        Go();
+        PlayerCirMove c = P.AddComponent<PlayerCirMove>();
+        c.rotationCenter = Put("Centre", 10);
+        c.dir = Vector3.up; c.speed = 90;
+        c.CallMoveToCircle(); Near(0, 5);
+        Run(1); Near(-5, 10);
+        Near(Vector3.left, P.transform.forward);
+        Assert.Equal(S.onCircle, State); Assert.Equal("circle", Anim);
+    }
+}
