@@ -2,46 +2,46 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using S = PlayerState.MoveState;
+using MoveState = PlayerState.MoveState;
 
 public class Foe : MonoBehaviour { public float hp; void TakeDamage(float d) => hp += d; }
 
 public class PlayerTests
 {
-    static GameObject P => PlayerState.ps.gameObject;
-    static Vector3 Pos => P.transform.position;
-    static GameObject Thistle => P.transform.Find("Thistle").gameObject;
-    static string Anim => Thistle.GetComponent<Animator>().state;
-    static T Get<T>() => P.GetComponent<T>();
-    static S State => PlayerState.curState;
-    static void F() => Engine.Frame();
+    static GameObject Player => PlayerState.ps.gameObject;
+    static Vector3 Position => Player.transform.position;
+    static GameObject Thistle => Player.transform.Find("Thistle").gameObject;
+    static string Played => Thistle.GetComponent<Animator>().state;
+    static T Get<T>() => Player.GetComponent<T>();
+    static MoveState State => PlayerState.curState;
+    static void Frame() => Engine.Frame();
     static void Run(float t) => Engine.Run(t);
-    static void Go(System.Action a = null) => Host.Boot(4, () => { Host.PlayerLevel(); a?.Invoke(); });
+    static void BootWithPlayer(System.Action addToLevel = null) => Host.Boot(4, () => { Host.PlayerLevel(); addToLevel?.Invoke(); });
     static void Axes(float h, float v) { Input.SetAxis("Horizontal", h); Input.SetAxis("Vertical", v); }
     static void Near(Vector3 a, Vector3 b) => Assert.True((a - b).magnitude < .02f, a + " " + b);
-    static void Near(float x, float z) => Near(new Vector3(x, 0, z), Pos);
-    static GameObject Put(string tag, float z = 0) => Host.Make<BoxCollider>(tag, new Vector3(0, 0, z), tag).gameObject;
-    static GameObject Plat() { GameObject g = Put("PlatformMoving"); g.AddComponent<Renderer>(); g.AddComponent<PlatformDirection>(); return g; }
+    static void Near(float x, float z) => Near(new Vector3(x, 0, z), Position);
+    static GameObject Place(string tag, float z = 0) => Host.Make<BoxCollider>(tag, new Vector3(0, 0, z), tag).gameObject;
+    static GameObject AddPlatform() { GameObject platform = Place("PlatformMoving"); platform.AddComponent<Renderer>(); platform.AddComponent<PlatformDirection>(); return platform; }
     static Foe Foe(float x, float z) => Host.Make<Foe>("Foe", new Vector3(x, 0, z), "Enemy");
     static GameObject Clone(string name) => GameObject.FindGameObjectsWithTag("Arrow").FirstOrDefault(a => a.name == name + "(Clone)");
-    static void Hold(string b, float t) { Input.Press(b); Run(t); Input.Release(b); F(); }
-    static float Step() { float x = Pos.x; F(); return Pos.x - x; }
-    static void Face(float h, float v) { Axes(h, v); F(); Axes(0, 0); Run(.1f); }
+    static void Hold(string button, float seconds) { Input.Press(button); Run(seconds); Input.Release(button); Frame(); }
+    static float Step() { float x = Position.x; Frame(); return Position.x - x; }
+    static void Face(float h, float v) { Axes(h, v); Frame(); Axes(0, 0); Run(.1f); }
 
     [Fact]
     public void WalksFacesAndStops()
     {
-        Go();
+        BootWithPlayer();
         Axes(-1, 0);
         Assert.Equal(-.132f, Step(), 3);
         Assert.Equal(-.04f, Step(), 3);
         Run(.2f);
         Assert.Equal(-.132f, Step(), 3);
-        Near(Vector3.left, P.transform.forward);
-        Assert.Equal("w", Anim); Assert.True(Get<AudioSource>().isPlaying);
+        Near(Vector3.left, Player.transform.forward);
+        Assert.Equal("w", Played); Assert.True(Get<AudioSource>().isPlaying);
         Axes(0, 0); Run(.1f);
-        Assert.Equal(S.stoppedWalking, State);
-        Assert.Equal("idle w", Anim); Assert.False(Get<AudioSource>().isPlaying);
+        Assert.Equal(MoveState.stoppedWalking, State);
+        Assert.Equal("idle w", Played); Assert.False(Get<AudioSource>().isPlaying);
         Axes(1, 1); PlayerState.freezeMovement = true;
         Assert.Equal(0, Step());
         PlayerState.freezeMovement = false; PlayerState.weaponStates = true;
@@ -55,35 +55,35 @@ public class PlayerTests
     [InlineData(-1, 1, -4.169f, 4.169f)]
     public void DeadzonesAndDiagonal(float h, float v, float x, float z)
     {
-        Go(); Axes(h, v); Run(1);
+        BootWithPlayer(); Axes(h, v); Run(1);
         Near(x, z);
     }
 
     [Theory]
-    [InlineData(S.bow, "bow w", "SetBowFalse", "idle w")]
-    [InlineData(S.sword, "sword w", "SetSwordFalse", "idle w")]
-    [InlineData(S.swordCharge, "sword ch w", "SetSwordChargeFalse", "idle w")]
-    [InlineData(S.dead, "dead w", "SetDeathFalse", "spawn")]
-    [InlineData(S.spawn, "spawn", "SetSpawnFalse", "idle w")]
-    public void AnimatorStatesAndEvents(S state, string played, string evt, string back)
+    [InlineData(MoveState.bow, "bow w", "SetBowFalse", "idle w")]
+    [InlineData(MoveState.sword, "sword w", "SetSwordFalse", "idle w")]
+    [InlineData(MoveState.swordCharge, "sword ch w", "SetSwordChargeFalse", "idle w")]
+    [InlineData(MoveState.dead, "dead w", "SetDeathFalse", "spawn")]
+    [InlineData(MoveState.spawn, "spawn", "SetSpawnFalse", "idle w")]
+    public void AnimatorStatesAndEvents(MoveState state, string played, string animationEvent, string back)
     {
-        Go(); Face(-1, 0);
-        PlayerState.curState = state; F();
-        Assert.Equal(played, Anim);
-        Engine.SendMessage(Thistle, evt); F();
-        Assert.Equal(back, Anim);
+        BootWithPlayer(); Face(-1, 0);
+        PlayerState.curState = state; Frame();
+        Assert.Equal(played, Played);
+        Engine.SendMessage(Thistle, animationEvent); Frame();
+        Assert.Equal(back, Played);
     }
 
     [Fact]
     public void DashesInCardinalDirection()
     {
-        Go(); Face(1, 1);
-        Vector3 p = Pos;
-        Input.Press("Dash"); F();
+        BootWithPlayer(); Face(1, 1);
+        Vector3 start = Position;
+        Input.Press("Dash"); Frame();
         Assert.True(PlayerState.freezeMovement && PlayerState.ps.isDashing);
         Assert.False(Thistle.activeSelf);
         Run(.3f);
-        Near(p + Vector3.right * 1.2f, Pos);
+        Near(start + Vector3.right * 1.2f, Position);
         Assert.True(Thistle.activeSelf && !PlayerState.freezeMovement);
     }
 
@@ -93,10 +93,10 @@ public class PlayerTests
     [InlineData(PlayerDash.DashType.dashBoxes, true, true)]
     public void DashModes(PlayerDash.DashType mode, bool box, bool dashes)
     {
-        Go(() => { if (box) Put("DashBox"); });
+        BootWithPlayer(() => { if (box) Place("DashBox"); });
         PlayerDash.dash.dashMode = mode;
-        F(); Host.Tap("Dash"); Run(.3f);
-        Assert.Equal(dashes, Pos.z > 1);
+        Frame(); Host.Tap("Dash"); Run(.3f);
+        Assert.Equal(dashes, Position.z > 1);
     }
 
     [Theory]
@@ -104,7 +104,7 @@ public class PlayerTests
     [InlineData(.6f)]
     public void PauseStopsDash(float hold)
     {
-        Go();
+        BootWithPlayer();
         PlayerDash.dash.dashUpgrade = true;
         PlayerDash.dash.dashChargeTime = .3f;
         Hold("Dash", hold);
@@ -115,27 +115,27 @@ public class PlayerTests
     [Fact]
     public void BowShootsFacingBowDirection()
     {
-        Go(); Face(1, 1);
-        Input.Press("BowAttack"); F();
-        Assert.Equal(S.bow, State);
-        Near(Vector3.right, P.transform.forward);
-        Near(Pos, Clone("Arrow").transform.position);
+        BootWithPlayer(); Face(1, 1);
+        Input.Press("BowAttack"); Frame();
+        Assert.Equal(MoveState.bow, State);
+        Near(Vector3.right, Player.transform.forward);
+        Near(Position, Clone("Arrow").transform.position);
         Assert.Equal("bow-shoot", Get<PlayerBow>().effects.GetComponent<Animator>().state);
         Assert.True(Get<PlayerBow>().soundFX.isPlaying);
-        Run(.4f); Assert.Equal(S.canMove, State);
+        Run(.4f); Assert.Equal(MoveState.canMove, State);
     }
 
-    static void Pickup(SwordSwitch.SwordType t) { GameObject g = Put("Pickup"); g.AddComponent<Animator>(); g.AddComponent<SwordSwitch>().curSwordType = t; }
+    static void Pickup(SwordSwitch.SwordType type) { GameObject pickup = Place("Pickup"); pickup.AddComponent<Animator>(); pickup.AddComponent<SwordSwitch>().curSwordType = type; }
 
     [Fact]
     public void SwordPickupsAndSwingReach()
     {
         Foe near = null, far = null, back = null;
-        Go(() => { Pickup(SwordSwitch.SwordType.swordDisable); near = Foe(0, 1.5f); far = Foe(0, 2.5f); back = Foe(0, -1); });
+        BootWithPlayer(() => { Pickup(SwordSwitch.SwordType.swordDisable); near = Foe(0, 1.5f); far = Foe(0, 2.5f); back = Foe(0, -1); });
         Host.Tap("SwordAttack"); Assert.Equal(0, near.hp);
         Pickup(SwordSwitch.SwordType.swordEnable);
-        F(); Input.Press("SwordAttack"); F();
-        Assert.Equal(S.sword, State);
+        Frame(); Input.Press("SwordAttack"); Frame();
+        Assert.Equal(MoveState.sword, State);
         Assert.Equal((1f, 0f, 0f), (near.hp, far.hp, back.hp));
     }
 
@@ -145,11 +145,11 @@ public class PlayerTests
     public void ChargeNeedsFullHold(float hold, bool charged)
     {
         Foe side = null;
-        Go(() => { side = Foe(1.5f, .5f); Pickup(SwordSwitch.SwordType.swordUpgrade); });
+        BootWithPlayer(() => { side = Foe(1.5f, .5f); Pickup(SwordSwitch.SwordType.swordUpgrade); });
         PlayerDash.dash.dashUpgrade = Get<PlayerBow>().bowUpgrade = true;
         PlayerDash.dash.dashChargeTime = Get<PlayerBow>().bowChargeTime = 1;
         Hold("SwordAttack", hold);
-        Assert.Equal(charged, State == S.swordCharge);
+        Assert.Equal(charged, State == MoveState.swordCharge);
         Assert.Equal(charged ? 2 : 0, side.hp);
         Hold("BowAttack", hold);
         Assert.Equal(charged, Clone("Serrated Arrow") != null);
@@ -164,17 +164,17 @@ public class PlayerTests
         AnimGroupTiles tiles = null;
         ParticleSystem light = null;
         AudioSource sound = null;
-        Go(() =>
+        BootWithPlayer(() =>
         {
-            plat = Plat();
-            tiles = Put("Tile").AddComponent<AnimGroupTiles>();
+            plat = AddPlatform();
+            tiles = Place("Tile").AddComponent<AnimGroupTiles>();
             tiles.tiles = new[] { Host.Make<SpriteRenderer>("T"), Host.Make<SpriteRenderer>("T") };
             tiles.litColor = Color.red;
-            light = Put("Light").AddComponent<ParticleSystem>();
+            light = Place("Light").AddComponent<ParticleSystem>();
             light.gameObject.AddComponent<LightSwitch>();
-            sound = Put("Sound").AddComponent<AudioSource>(); sound.enabled = false;
+            sound = Place("Sound").AddComponent<AudioSource>(); sound.enabled = false;
             sound.gameObject.AddComponent<PlaySound>().switchCollider = PlaySound.SwitchCol.None;
-            sticky = Put("StickyFloor");
+            sticky = Place("StickyFloor");
             sticky.AddComponent<StickyFloor>().stickiness = .5f;
             sticky.GetComponent<BoxCollider>().size = new Vector3(50, 1, 50);
         });
@@ -182,14 +182,14 @@ public class PlayerTests
         Assert.Equal(Color.red, tiles.tiles[0].color);
         Assert.False(light.enableEmission);
         Assert.True(sound.enabled);
-        for (int i = 0; i < 6; i++) { plat.transform.position += new Vector3(0, 0, .05f); F(); }
+        for (int i = 0; i < 6; i++) { plat.transform.position += new Vector3(0, 0, .05f); Frame(); }
         Near(0, .3f);
         Assert.Equal(Color.red, tiles.tiles[1].color);
-        plat.transform.position = Vector3.up * 50; F();
+        plat.transform.position = Vector3.up * 50; Frame();
         Assert.Equal(Color.white, plat.GetComponent<Renderer>().material.color);
         Axes(1, 0); Run(.2f);
         Assert.Equal(.066f, Step(), 3);
-        sticky.transform.position = Vector3.up * 50; F();
+        sticky.transform.position = Vector3.up * 50; Frame();
         Assert.Equal(.132f, Step(), 3);
     }
 
@@ -197,30 +197,30 @@ public class PlayerTests
     public void DiesInHoleAndRespawnsAtCheckpoint()
     {
         GameObject crate = null, check = null;
-        Go(() =>
+        BootWithPlayer(() =>
         {
-            check = Put("Checkpoint", 2);
+            check = Place("Checkpoint", 2);
             check.AddComponent<Checkpoint>(); check.AddComponent<Animator>();
-            Put("FloorHole", 5);
+            Place("FloorHole", 5);
             crate = new GameObject("Crate"); crate.SetActive(false);
             Levels.Make<EnemyRespawn>("Respawn").bowCrates.Add(crate);
-            LivesNine n = Levels.Make<LivesNine>("Lives");
-            n.canvasGroup = n.gameObject.AddComponent<CanvasGroup>();
-            n.numberImage = n.gameObject.AddComponent<Image>();
-            n.numbers = new Sprite[10];
-            n.displayRooms = new int[0];
+            LivesNine nine = Levels.Make<LivesNine>("Lives");
+            nine.canvasGroup = nine.gameObject.AddComponent<CanvasGroup>();
+            nine.numberImage = nine.gameObject.AddComponent<Image>();
+            nine.numbers = new Sprite[10];
+            nine.displayRooms = new int[0];
         });
         GameManager.manager.curPlaytype = GameManager.Playtype.lives;
         Axes(0, 1); Run(1);
-        Assert.Equal(S.dead, State);
+        Assert.Equal(MoveState.dead, State);
         Assert.Equal("reached", check.GetComponent<Animator>().state);
         Axes(0, 0); Run(1);
-        Assert.Equal(S.spawn, State);
+        Assert.Equal(MoveState.spawn, State);
         Near(0, 2); Assert.True(crate.activeSelf);
         Assert.Equal(8, LivesNine.nine.livesLeft);
         Engine.SendMessage(Thistle, "SetSpawnFalse");
         Axes(0, 1); Run(.2f);
-        Assert.True(Pos.z > 2.5f);
+        Assert.True(Position.z > 2.5f);
     }
 
     [Theory]
@@ -230,7 +230,7 @@ public class PlayerTests
     public void HoleSparesDashAndPlatform(float speed, bool platform, bool dies)
     {
         GameObject plat = null;
-        Go(() => { Put("FloorHole", platform ? 0 : 1.6f); if (platform) plat = Plat(); });
+        BootWithPlayer(() => { Place("FloorHole", platform ? 0 : 1.6f); if (platform) plat = AddPlatform(); });
         PlayerDash.dash.dashSpeed = speed;
         Host.Tap("Dash"); Run(.5f);
         Assert.Equal(dies, PlayerState.deadStates);
@@ -242,13 +242,13 @@ public class PlayerTests
     [Fact]
     public void OrbitsCentreFacingAway()
     {
-        Go();
-        PlayerCirMove c = P.AddComponent<PlayerCirMove>();
-        c.rotationCenter = Put("Centre", 10);
-        c.dir = Vector3.up; c.speed = 90;
-        c.CallMoveToCircle(); Near(0, 5);
+        BootWithPlayer();
+        PlayerCirMove orbit = Player.AddComponent<PlayerCirMove>();
+        orbit.rotationCenter = Place("Centre", 10);
+        orbit.dir = Vector3.up; orbit.speed = 90;
+        orbit.CallMoveToCircle(); Near(0, 5);
         Run(1); Near(-5, 10);
-        Near(Vector3.left, P.transform.forward);
-        Assert.Equal(S.onCircle, State); Assert.Equal("circle", Anim);
+        Near(Vector3.left, Player.transform.forward);
+        Assert.Equal(MoveState.onCircle, State); Assert.Equal("circle", Played);
     }
 }
