@@ -5,12 +5,16 @@ public class PlatformDirection : MonoBehaviour
 	
 	Vector3 lastPosition;
 	public Vector3 direction;
+
+	void Start()
+	{
+		lastPosition = transform.position;
+	}
 	
 	void Update () 
 	{
 		Vector3 curPos = transform.position;
-		// While the platform stands still, direction keeps the last move. On the first frame
-		// lastPosition is zero, so direction is the whole position.
+		// While the platform stands still, direction keeps the last move.
 		if (curPos != lastPosition)
 		{
 			direction = curPos - lastPosition;
