@@ -59,9 +59,7 @@ public class PlayerMovement : MonoBehaviour {
         if (!PlayerState.freezeMovement && !PlayerState.weaponStates) {
             GetInputsToDir();
 
-            // input still holds the previous frame's value here, so start and stop detection works
-            // one frame behind.
-            Vector3 temp_inputs = input;
+            Vector3 temp_inputs = new Vector3(horValue, 0, verValue);
 
             if (lastInput == Vector3.zero && temp_inputs != Vector3.zero) {
                 // Starting from standstill walks at speed 2 for nudgeTime before switching to full

@@ -33,7 +33,6 @@ public class PlayerTests
     {
         BootWithPlayer();
         Axes(-1, 0);
-        Assert.Equal(-.132f, Step(), 3);
         Assert.Equal(-.04f, Step(), 3);
         Run(.2f);
         Assert.Equal(-.132f, Step(), 3);
@@ -50,7 +49,7 @@ public class PlayerTests
 
     [Theory]
     [InlineData(.05f, 0, 0, 0)]
-    [InlineData(.3f, 0, .132f, 0)]
+    [InlineData(.3f, 0, .04f, 0)]
     [InlineData(.5f, 0, 5.956f, 0)]
     [InlineData(-1, 1, -4.169f, 4.169f)]
     public void DeadzonesAndDiagonal(float h, float v, float x, float z)
@@ -167,6 +166,7 @@ public class PlayerTests
         BootWithPlayer(() =>
         {
             plat = AddPlatform();
+            plat.transform.position = new Vector3(0, 0, .3f);
             tiles = Place("Tile").AddComponent<AnimGroupTiles>();
             tiles.tiles = new[] { Host.Make<SpriteRenderer>("T"), Host.Make<SpriteRenderer>("T") };
             tiles.litColor = Color.red;
