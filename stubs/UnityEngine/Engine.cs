@@ -216,7 +216,7 @@ namespace UnityEngine
         public static float time => (float)elapsed;
     }
 
-    public enum KeyCode { Backspace, Escape, Return, Space }
+    public enum KeyCode { Backspace, Escape }
 
     // The host presses and releases buttons and keys by name and sets axes; a press counts as
     // "down" and a release as "up" for the next frame only.
