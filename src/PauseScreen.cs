@@ -128,12 +128,8 @@ public class PauseScreen : MonoBehaviour
 			exitRect.anchoredPosition = dungRect.anchoredPosition;
 			leaveDung.SetActive(false);
 		}
-	}
 
-	void Start()
-	{
-		// Start runs once, so only the first showing selects Continue. Later showings begin with
-		// the selection that CanvasFadeOut cleared.
+		// every showing begins on Continue
 		EventSystem.current.SetSelectedGameObject(cont, null);
 	}
 

@@ -97,6 +97,7 @@ public class PauseSceneLivesTests
 		{
 			Host.Tap("Pause");
 			True(On(pause.gameObject) && freezeMovement && PlayerDash.dash.dashPause && canvas.paused && Time.timeScale == 0);
+			Equal(pause.cont, Host.Selected);
 			pause.PressedContinue();
 			Run(0.4f);
 			False(On(pause.gameObject) || freezeMovement || PlayerDash.dash.dashPause || canvas.paused);
