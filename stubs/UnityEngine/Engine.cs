@@ -87,6 +87,7 @@ namespace UnityEngine
 
         static List<MonoBehaviour> Live() => components.OfType<MonoBehaviour>().ToList();
 
+        // Behaviours switched on while the phase runs wait for the next frame.
         static void Each(string message)
         {
             foreach (MonoBehaviour b in Live().Where(b => b.started && b.isActiveAndEnabled).ToList())
