@@ -13,6 +13,7 @@ public class EndOfScene : EndOfSceneBasic
 	public void PressSprite()
 	{
 		GetComponent<SpriteRenderer>().sprite = pressedSprite;
+		PlayerState.freezeMovement = true;
 		CreateBlackScreen();
 	}
 

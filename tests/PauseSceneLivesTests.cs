@@ -228,9 +228,11 @@ public class PauseSceneLivesTests
 		x.pressedSprite = new Sprite();
 		x.blackScreen = Make<Image>("Black2", null, false).gameObject;
 		x.nextSceneNumber = x.doorNumber = 2;
+		Input.SetAxis("Horizontal", 1);
 		Run(0.5f);
-		True(tag == "Finish" ? r.sprite == x.pressedSprite && curState == MoveState.fading
+		True(tag == "Finish" ? r.sprite == x.pressedSprite && curState == MoveState.fading && PlayerPosition == doors[0].position
 			: freezeMovement && ps.transform.Find("Thistle").position.x > 3.3f);
+		Input.SetAxis("Horizontal", 0);
 		Run(2.5f);
 		Equal(2, level);
 		Equal(doors[2].position, PlayerPosition);
