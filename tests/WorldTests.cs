@@ -160,6 +160,8 @@ public class WorldTests
 			var sound = Levels.Make<BoxCollider>("Trigger", music.gameObject).gameObject.AddComponent<PlaySound>();
 			sound.switchCollider = mode; sound.fade = fade; sound.fadeLength = 1; sound.endVol = .2f;
 			mover = Add<BoxCollider>("Mover", 5, tag).transform;
+			// the game's player: its own collider and its follower's at one place
+			if (tag == "Player") Add<BoxCollider>("Follower", 5, "PlayerCollider").transform.parent = mover;
 		});
 		foreach (float x in new[] { 0, 5, 0 })
 		{

@@ -139,7 +139,7 @@ namespace UnityEngine
         // Every enabled collider on an active object is a box around its transform's position.
         static void Triggers()
         {
-            List<Collider> colliders = components.OfType<Collider>().Where(c => c.enabled && c.gameObject.activeInHierarchy).ToList();
+            List<Collider> colliders = components.OfType<Collider>().Where(On).ToList();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
@@ -150,16 +150,24 @@ namespace UnityEngine
             foreach ((Collider a, Collider b) in now)
             {
                 string message = before.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter";
-                SendMessage(a.gameObject, message, b);
-                SendMessage(b.gameObject, message, a);
+                Deliver(a, message, b);
+                Deliver(b, message, a);
             }
             foreach ((Collider a, Collider b) in before)
                 if (!now.Contains((a, b)) && colliders.Contains(a) && colliders.Contains(b))
                 {
-                    SendMessage(a.gameObject, "OnTriggerExit", b);
-                    SendMessage(b.gameObject, "OnTriggerExit", a);
+                    Deliver(a, "OnTriggerExit", b);
+                    Deliver(b, "OnTriggerExit", a);
                 }
         }
+
+        // A collider that an earlier message of this frame switched off gets no more messages.
+        static void Deliver(Collider to, string message, Collider other)
+        {
+            if (On(to)) SendMessage(to.gameObject, message, other);
+        }
+
+        static bool On(Collider c) => c.enabled && c.gameObject.activeInHierarchy;
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
