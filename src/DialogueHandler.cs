@@ -31,6 +31,7 @@ public class DialogueHandler : MonoBehaviour
 		textBox.SetActive(true);
 		text.text = lines[0];
 		PlayerState.freezeMovement = true;
+		PlayerState.curState = PlayerState.MoveState.stoppedWalking;
 	}
 
 	void Update()

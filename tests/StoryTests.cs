@@ -35,8 +35,9 @@ public class StoryTests
     public void Dialogue()
     {
         DialogueHandler handler = null;
-        Boot(30, () => { PlayerLevel(); handler = AddDialogueHandler(); AddConversation(default, "a", "b"); });
-        Assert.Equal((true, true, 0, "a"), (handler.textBox.activeSelf, freezeMovement, handler.currentLine, handler.text.text));
+        Boot(30, () => { PlayerLevel(); handler = AddDialogueHandler(); AddConversation(Vector3.forward * 2, "a", "b"); });
+        Input.SetAxis("Vertical", 1); RunUntil(() => handler.textBox.activeSelf);
+        Assert.Equal((true, MoveState.stoppedWalking, 0, "a"), (freezeMovement, curState, handler.currentLine, handler.text.text));
         Tap("Submit"); Assert.Equal((1, "b"), (handler.currentLine, handler.text.text));
         Tap("Submit"); Assert.Equal((true, false, false), (handler.diaEnded, handler.textBox.activeSelf, freezeMovement));
     }
