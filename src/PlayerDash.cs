@@ -136,15 +136,15 @@ public class PlayerDash : MonoBehaviour {
             DashButtonDown();
         }
 
+        // Releasing before the charge effect started clears the effects.
+        if (Input.GetButtonUp("Dash") && !isDashCharge) {
+            effectsAnimator.Play("idle-effects");
+        }
+
         if (dashUpgrade) {
             if (Input.GetButtonUp("Dash") && !isWait && !dashPause) {
                 DashRelease();
             }
-        }
-
-        // Releasing before the charge effect started clears the effects.
-        if (Input.GetButtonUp("Dash") && !isDashCharge) {
-            effectsAnimator.Play("idle-effects");
         }
 
         if (PlayerState.deadStates) {

@@ -154,6 +154,7 @@ public class PlayerTests
         Assert.Equal(charged, Clone("Serrated Arrow") != null);
         Hold("Dash", hold); Run(.5f);
         Near(0, charged ? 3.12f : 1.2f);
+        Assert.Equal(charged ? "start-dash-two" : "idle-effects", PlayerDash.dash.effects.GetComponent<Animator>().state);
     }
 
     [Fact]
