@@ -32,18 +32,6 @@ public class LivesNine : MonoBehaviour
 	void Start () 
 	{
 		// this script is on the Lives Canvas
-		// if the player chose normal mode, this canvas does nothing
-		if (GameManager.manager.curPlaytype != GameManager.Playtype.lives)
-		{
-			// Start keeps running after this, so the fade below also happens in normal mode.
-			this.enabled = false;
-		}
-
-		else
-		{
-			WriteLives();
-		}
-
 		int curRoom = Application.loadedLevel;
 
 		for (int i = 0; i < displayRooms.Length; i++)
@@ -61,6 +49,19 @@ public class LivesNine : MonoBehaviour
 		else
 		{
 			StartCoroutine(CanvasFadeInOut(0f, 0f, 1f));
+		}
+
+		// if the player chose normal mode, this canvas does nothing
+		if (GameManager.manager.curPlaytype != GameManager.Playtype.lives)
+		{
+			// The fade above has started, so it also happens in normal mode.
+			this.enabled = false;
+		}
+
+		else
+		{
+			// Written after the fade has set the time scale to 1, so a game over here stops time.
+			WriteLives();
 		}
 	}
 

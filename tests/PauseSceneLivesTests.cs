@@ -256,6 +256,13 @@ public class PauseSceneLivesTests
 		True(gm.fileExists && gm.playerDeaths == 0);
 	}
 
+	[Fact]
+	public void NoLivesLeftAtLevelStartKeepsTimeStopped()
+	{
+		Boot(2, true, 9);
+		True(On(nine.gameOver) && Time.timeScale == 0);
+	}
+
 	[Theory, InlineData(2, true, 1), InlineData(5, true, 0), InlineData(2, false, 1)]
 	public void LivesCanvasModesAndRooms(int room, bool l, float alpha)
 	{
