@@ -34,6 +34,7 @@ public class PlaySound : MonoBehaviour
         if (switchCollider == SwitchCol.Cam)
         {
             if (col.CompareTag("WaypointMove")){
+                boxCol.enabled = false;
                 if (fade) {
                     FadeAudio();
                 }
@@ -46,6 +47,7 @@ public class PlaySound : MonoBehaviour
         if (switchCollider == SwitchCol.Player)
         {
             if (col.CompareTag("PlayerCollider")){
+                boxCol.enabled = false;
                 if (fade) {
                     FadeAudio();
                 }
@@ -54,6 +56,7 @@ public class PlaySound : MonoBehaviour
                 }
             }
             if (col.CompareTag("Player")){
+                boxCol.enabled = false;
                 if (fade) {
                     FadeAudio();
                 }
@@ -63,8 +66,10 @@ public class PlaySound : MonoBehaviour
             }
         }
 
-        // Runs after any trigger entry, matching or not, so this trigger fires at most once.
-        boxCol.enabled = false;
+        // The entry this trigger reacts to spends it, so it fires at most once. With None,
+        // PlayerFollower plays the sound, and any entry spends it.
+        if (switchCollider == SwitchCol.None)
+            boxCol.enabled = false;
     }
 
     public void EnableAudio()
