@@ -142,7 +142,7 @@ public class PlayerDash : MonoBehaviour {
         }
 
         if (dashUpgrade) {
-            if (Input.GetButtonUp("Dash") && !isWait && !dashPause) {
+            if (Input.GetButtonUp("Dash") && !dashPause) {
                 DashRelease();
             }
         }

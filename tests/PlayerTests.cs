@@ -112,6 +112,16 @@ public class PlayerTests
     }
 
     [Fact]
+    public void TapWithinDashWaitEndsTheCharge()
+    {
+        BootWithPlayer();
+        PlayerDash.dash.dashUpgrade = true;
+        PlayerDash.dash.dashWait = 1;
+        Host.Tap("Dash");
+        Assert.Equal("idle-effects", PlayerDash.dash.effects.GetComponent<Animator>().state);
+    }
+
+    [Fact]
     public void BowShootsFacingBowDirection()
     {
         BootWithPlayer(); Face(1, 1);
