@@ -10,8 +10,11 @@ public class XYZVisualEffects : MonoBehaviour {
 
 	private SpriteRenderer spriteRenderer;
 	private float modOpacityStart, modOpacityEnd;
+	private float startTime, startX;
 	
 	void Start() {
+		startTime = Time.time;
+		startX = transform.position.x;
 
 		// Inspector values are percentages; 50 becomes an alpha of 0.5.
 		modOpacityStart = opacityStart / 100;
@@ -44,8 +47,8 @@ public class XYZVisualEffects : MonoBehaviour {
 
 	private void OpacityFade() {
 		// Lerp clamps its factor, so with opacityDuration 0.5 the alpha holds at the end value
-		// from two seconds of game time on.
-		Color tmpColor = new Color(1, 1, 1, Mathf.Lerp(modOpacityStart, modOpacityEnd, (Time.time * opacityDuration)));
+		// from two seconds after Start on.
+		Color tmpColor = new Color(1, 1, 1, Mathf.Lerp(modOpacityStart, modOpacityEnd, ((Time.time - startTime) * opacityDuration)));
 		transform.GetComponent<Renderer> ().material.color = tmpColor;
 	}
 
@@ -54,7 +57,7 @@ public class XYZVisualEffects : MonoBehaviour {
 	}
 
 	private void OpacityPingPong() {
-		Color tmpColor = new Color(1, 1, 1, Mathf.PingPong((Time.time * opacityDuration), modOpacityEnd));
+		Color tmpColor = new Color(1, 1, 1, modOpacityStart + Mathf.PingPong((Time.time * opacityDuration), modOpacityEnd - modOpacityStart));
 		transform.GetComponent<Renderer> ().material.color = tmpColor;
 	}
 
@@ -63,7 +66,7 @@ public class XYZVisualEffects : MonoBehaviour {
 	}
 
 	private void MovePingPong() {
-		transform.position = new Vector3(Mathf.PingPong(Time.time, moveX), transform.position.y, transform.position.z);
+		transform.position = new Vector3(startX + Mathf.PingPong(Time.time * speed, moveX), transform.position.y, transform.position.z);
 	}
 
 }
