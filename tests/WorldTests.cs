@@ -160,6 +160,7 @@ public class WorldTests
 			var sound = Levels.Make<BoxCollider>("Trigger", music.gameObject).gameObject.AddComponent<PlaySound>();
 			sound.switchCollider = mode; sound.fade = fade; sound.fadeLength = 1; sound.endVol = .2f;
 			mover = Add<BoxCollider>("Mover", 5, tag).transform;
+			Add<BoxCollider>("Crate"); // enters first, and spends nothing
 			// the game's player: its own collider and its follower's at one place
 			if (tag == "Player") Add<BoxCollider>("Follower", 5, "PlayerCollider").transform.parent = mover;
 		});
@@ -192,21 +193,19 @@ public class WorldTests
 
 	// flags bits: opacity flat, fade, ping-pong; move ping-pong
 	[Theory]
-	[InlineData(1, .2f, 1.5f)]
-	[InlineData(2, .8f, 1.5f)]
-	[InlineData(4, .75f, 1.5f)]
-	[InlineData(6, .8f, 0)]
-	[InlineData(8, 1, .5f)]
+	[InlineData(1, .2f, 2.76f)]
+	[InlineData(2, .8f, 2.76f)]
+	[InlineData(4, .53f, 2.76f)]
+	[InlineData(6, .8f, 2)]
+	[InlineData(8, 1, 2.73f)]
 	public void Effects(int flags, float alpha, float x)
 	{
-		XYZVisualEffects effects = null;
-		Host.Boot(2, () =>
-		{
-			effects = Add<SpriteRenderer>("Glow").gameObject.AddComponent<XYZVisualEffects>();
-			effects.opacityFlat = (flags & 1) > 0; effects.opacityFade = (flags & 2) > 0; effects.opacityPingPong = (flags & 4) > 0; effects.movePingPong = flags > 7;
-			effects.move = true; effects.opacityStart = 20; effects.opacityEnd = 100; effects.opacityDuration = .5f; effects.moveX = effects.speed = 1;
-		});
-		Run(1.48f);
+		Host.Boot(2, () => { });
+		Run(1); // made a second into the game, away from the origin
+		var effects = Add<SpriteRenderer>("Glow", 2).gameObject.AddComponent<XYZVisualEffects>();
+		effects.opacityFlat = (flags & 1) > 0; effects.opacityFade = (flags & 2) > 0; effects.opacityPingPong = (flags & 4) > 0; effects.movePingPong = flags > 7;
+		effects.move = true; effects.opacityStart = 20; effects.opacityEnd = 100; effects.opacityDuration = effects.speed = .5f; effects.moveX = 1;
+		Run(1.52f);
 		Assert.Equal(alpha, effects.GetComponent<Renderer>().material.color.a, 2);
 		Near(At(x), effects.transform.position);
 	}
