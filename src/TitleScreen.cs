@@ -198,7 +198,7 @@ public class TitleScreen : MonoBehaviour {
     {
         // Reached through TitleScreenDone when the intro ends.
         EventSystem.current.SetSelectedGameObject(pressAny, null);
-        StartCoroutine(Fade(pressAnyRen, 1f, .5f));
+        StartCoroutine(Fade(pressAnyRen, .5f, 1f));
         stillGamesRen.color = new Color32(50, 50, 50, 158);//set the still games button to be seen
         StartCoroutine(SetPressAny());
         inPressAny = true;
@@ -345,6 +345,8 @@ public class TitleScreen : MonoBehaviour {
     public void GoBackFromGameOptions()
     {
         StartCoroutine(GameOrExit());
+        areYouSure.SetActive(false);
+        GameManager.manager.Load();
     }
 
     //called when the button is selected

@@ -98,16 +98,18 @@ public class TitleScreenTests
         Assert.Equal(GameManager.Playtype.lives, gm.curPlaytype);
     }
 
-    [Fact]
-    public void NoReturnsToTheChoiceWithTheSavedMode()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void NoOrCancelClosesTheQuestionWithTheSavedMode(bool cancel)
     {
         MainMenu(g => g.curPlaytype = GameManager.Playtype.lives);
         title.PressedNewGame();
         title.PressedNormal();
-        title.PressedNo();
+        if (cancel) Host.Tap("Cancel"); else title.PressedNo();
         Engine.Run(0.5f);
         Assert.False(title.areYouSure.activeSelf);
-        Assert.Equal(title.norm, Host.Selected);
+        Assert.Equal(cancel ? title.contGame : title.norm, Host.Selected);
         Assert.Equal(GameManager.Playtype.lives, gm.curPlaytype);
         Assert.Equal(0, Application.loadedLevel);
     }
