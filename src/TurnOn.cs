@@ -29,8 +29,8 @@ public class TurnOn : MonoBehaviour {
     }
 
     /// <summary>
-    /// Every call appends the crosses to bowCrates again, so repeated calls add duplicates.
-    /// TurnCrossesOff leaves that list as it is.
+    /// Each cross is added to bowCrates once, however often this runs. TurnCrossesOff leaves that
+    /// list as it is.
     /// </summary>
     public void TurnCrossesOn()
     {
@@ -38,7 +38,8 @@ public class TurnOn : MonoBehaviour {
         for(int i = 0; i < crosses.Length; i++)
         {
             crosses[i].SetActive(true);
-            EnemyRespawn.e.bowCrates.Add(crosses[i]);
+            if (!EnemyRespawn.e.bowCrates.Contains(crosses[i]))
+                EnemyRespawn.e.bowCrates.Add(crosses[i]);
         }
     }
 
