@@ -53,11 +53,11 @@ public class PlatformMoving : MonoBehaviour
         if (platformType == PlatformType.oneDirection) {
             timer -= Time.deltaTime;
             if (timer <= 0f){
-                Transform a = Instantiate(platform, transform.position, platform.rotation);
-                Vector3 b = this.transform.position;
-                Transform c = this.transform.FindChild("Platform B Point");
-                Vector3 e = c.transform.position;
-                StartCoroutine(MoveOneDirection(a, b, e, movementTime));
+                Transform platformClone = Instantiate(platform, transform.position, platform.rotation);
+                Vector3 pointA = transform.position;
+                Transform platformPointB = transform.FindChild("Platform B Point");
+                Vector3 pointB = platformPointB.transform.position;
+                StartCoroutine(MoveOneDirection(platformClone, pointA, pointB, movementTime));
                 timer = creationRate;
             }
         }
