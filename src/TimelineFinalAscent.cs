@@ -28,7 +28,7 @@ public class TimelineFinalAscent : MonoBehaviour {
 
     bool started,
         creditsStarted,
-        thankStared;
+        thankStarted;
 
     float conPos,
         creditPos,
@@ -72,9 +72,9 @@ public class TimelineFinalAscent : MonoBehaviour {
         }
 
         // This checks the credits layer's own z, not this object's.
-        if (creditsLayer.transform.position.z >= thankPos && !thankStared)
+        if (creditsLayer.transform.position.z >= thankPos && !thankStarted)
         {
-            thankStared = true;
+            thankStarted = true;
             StartCoroutine(WriteLine(text.text, .2f));
             StartCoroutine(Kickstarter());
         }
