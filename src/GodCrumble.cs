@@ -37,8 +37,7 @@ public class GodCrumble : MonoBehaviour
 			if (checkSyn) { synAnim.SetTrigger("broken");}
 			if (checkEynd) { eyndAnim.SetTrigger("broken");}
 				
-			string achivHusk = "ACH_GWYN"; 
-			StartCoroutine(Crumble(gwyn, gwynAnim, achivHusk));
+			StartCoroutine(Crumble(gwyn, gwynAnim, "ACH_GWYN"));
 			// The flag is set at once, while the crumble coroutine still has 9.3 seconds to run.
 			GameManager.manager.gwynBoss = true;
 			break;
@@ -49,8 +48,7 @@ public class GodCrumble : MonoBehaviour
 			if (checkSyn) { synAnim.SetTrigger("broken");}
 			if (checkGwyn) {gwynAnim.SetTrigger("broken");}
 
-			string achivShrine = "ACH_EYND"; 
-			StartCoroutine(Crumble(eynd, eyndAnim, achivShrine));
+			StartCoroutine(Crumble(eynd, eyndAnim, "ACH_EYND"));
 			GameManager.manager.eyndBoss = true;
 			break;
 		case 35:
@@ -60,8 +58,7 @@ public class GodCrumble : MonoBehaviour
 			if (checkGwyn) {gwynAnim.SetTrigger("broken");}
 			if (checkEynd) { eyndAnim.SetTrigger("broken");}
 
-			string achivSyn = "ACH_SYN"; 
-			StartCoroutine(Crumble(syn, synAnim, achivSyn));
+			StartCoroutine(Crumble(syn, synAnim, "ACH_SYN"));
 			GameManager.manager.synBoss = true;
 			break;
 		}
