@@ -511,14 +511,14 @@ public class TitleScreen : MonoBehaviour {
     }
 
 	/// <summary>
-	/// Mathf.Lerp(1, 0, 1) is simply 0, so the canvas hides at once. NewGameReset runs before the
-	/// 13 s wait, and scene 1 loads after it.
+	/// The canvas hides at once. NewGameReset runs before the 13 s wait, and scene 1 loads after
+	/// it.
 	/// </summary>
 	IEnumerator TransitionToNewGame()//go from the menu to the new game in-level
 	{
         //fade to a black screen while the audio fades out
         greenScreen.SetTrigger("fade-in");
-        canvasGroup.alpha = Mathf.Lerp(1, 0, 1);
+        canvasGroup.alpha = 0;
         birds.StartFadeOut();
         song.StartFadeOut();
         GameManager.manager.NewGameReset();
@@ -535,7 +535,7 @@ public class TitleScreen : MonoBehaviour {
     {
 
         greenScreen.Play("quick-fade-in");
-        canvasGroup.alpha = Mathf.Lerp(1, 0, 1);
+        canvasGroup.alpha = 0;
         birds.StartFadeOut();
         song.StartFadeOut();
         yield return new WaitForSeconds(8f);
